@@ -43,7 +43,7 @@ namespace DSMLCmd
     
     WebResponse response = httpRequest.GetResponse();
     Stream responseStream = response.GetResponseStream();
-    StreamReader frame = new StreamReader(responseStream);
+    StreamReader responseReader = new StreamReader(responseStream);
     XmlTextWriter formatter;
     if (outputFile==null)
      formatter = new XmlTextWriter(System.Console.Out);
@@ -53,9 +53,9 @@ namespace DSMLCmd
     
     XmlDocument doc = new XmlDocument();
     doc.XmlResolver = null;
-    doc.Load(frame);
+    doc.Load(responseReader);
     doc.WriteTo(formatter);
-    frame.Close();
+    responseReader.Close();
     formatter.Flush();
     formatter.Close();
    }
